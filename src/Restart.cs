@@ -9,6 +9,7 @@ public class Restart : MonoBehaviour
 
     public void RestartScene()
     {
+        Time.timeScale = 1;
         SceneManager.LoadScene((1));
     }
 }
