@@ -17,7 +17,8 @@ public class GameTests
         Time.timeScale = 1;
         Application.quitting = false;
         AudioSource.played.Clear();
-        PlayerPrefs.path = Path.GetTempFileName();
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "vase-test-prefs.txt");
+        File.Delete(PlayerPrefs.path);
     }
 
     static VaseGameCode Code => GameObject.Find("Code").GetComponent<VaseGameCode>();
