@@ -65,8 +65,8 @@ public class AudioSystem_Music : MonoBehaviour
     void FixedUpdate()
     {
 
-        // At tempo 60 the counter gains one per real second of fixed steps; at 120 it wraps every
-        // 30 seconds.
+        // The counter gains tempo x fixedDeltaTime a fixed step: at tempo 60 that is 1.2, so it
+        // wraps every second.
         seconds += 1f * tempo * Time.fixedDeltaTime;
 
         // Reset marks on wrap so every layer restarts from its first hit in the new cycle.
@@ -84,31 +84,30 @@ public class AudioSystem_Music : MonoBehaviour
         seconds_fixed = Mathf.RoundToInt(seconds);
 
         // Compares the rounded counter, so a hit lands on the first fixed step that rounds to the
-        // mark; then the mark advances by one interval so it fires once.
-        if (seconds_fixed == layer1_mark_update && layer1_active) //drum1
+        // mark or past it; then the mark advances by one interval so it fires once.
+        if (seconds_fixed >= layer1_mark_update && layer1_active) //drum1
         {
             NewRandomPitch();
             myaudioSource.PlayOneShot(layer1_clip, layer1_volumemodify);
-            // A mark of zero never advances, so that layer would fire on every step that rounds to
-            // zero.
+            // A mark of zero never advances, so that layer would fire on every step.
             layer1_mark_update += layer1_mark; //adding the seconds
         }
 
-        if (seconds_fixed == layer2_mark_update && layer2_active)
+        if (seconds_fixed >= layer2_mark_update && layer2_active)
         {
             NewRandomPitch();
             layer2_mark_update += layer2_mark; //adding the seconds
             myaudioSource.PlayOneShot(layer2_clip, layer2_volumemodify);
         }
 
-        if (seconds_fixed == layer3_mark_update && layer3_active)
+        if (seconds_fixed >= layer3_mark_update && layer3_active)
         {
             NewRandomPitch();
             layer3_mark_update += layer3_mark; //adding the seconds
             myaudioSource.PlayOneShot(layer3_clip, layer3_volumemodify);
         }
 
-        if (seconds_fixed == layer4_mark_update && layer4_active)
+        if (seconds_fixed >= layer4_mark_update && layer4_active)
         {
             NewRandomPitch();
             layer4_mark_update += layer4_mark; //adding the seconds

@@ -227,6 +227,16 @@ public class GameTests
             }
         }
         Assert.Equal(4, toms); // 16, 32 and 48, then 16 again
+
+        // At the script's own tempo of 60 the counter gains 1.2 a step, and rounds past 3, 9, 15...
+        (music.tempo, music.layer3_mark, music.layer3_active) = (60, 3, true);
+        for (int wraps = 0; wraps < 2; )
+        {
+            float before = music.seconds;
+            Host.Frame();
+            if (music.seconds < before && ++wraps == 1) AudioSource.played.Clear();
+        }
+        Assert.Equal(19, AudioSource.played.Count(s => s.clip == music.layer3_clip)); // 3, 6 ... 57
     }
 
     [Fact]
