@@ -20,8 +20,8 @@ public class UI_PAUSE : MonoBehaviour
     public void Pause()
     {
         EventSystem ourEV = EventSystem.current;
-        // A second Escape while paused overwrites the stored speed with zero.
-        StoreTimeScale = Time.timeScale;
+        // A second Escape while paused keeps the speed stored by the first, not zero.
+        if (Time.timeScale > 0) StoreTimeScale = Time.timeScale;
     
 
         Pause_Canvas.SetActive(true);

@@ -165,6 +165,7 @@ public class GameTests
         var y = piece.position.y;
         Frames(10);
         Assert.Equal(y, piece.position.y);
+        Frames(1, KeyCode.Escape);
         Game.Click("Resume");
         Assert.Null(GameObject.Find("Pause_Canvas"));
         Assert.Equal(1.08f, Time.timeScale, 4);
