@@ -10,6 +10,6 @@ public class Restart : MonoBehaviour
     public void RestartScene()
     {
         Time.timeScale = 1;
-        SceneManager.LoadScene((1));
+        SceneManager.LoadScene(1);
     }
 }

@@ -19,7 +19,6 @@ public class UI_PAUSE : MonoBehaviour
     /// </summary>
     public void Pause()
     {
-        EventSystem ourEV = EventSystem.current;
         // A second Escape while paused keeps the speed stored by the first, not zero.
         if (Time.timeScale > 0) StoreTimeScale = Time.timeScale;
     

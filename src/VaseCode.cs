@@ -74,7 +74,7 @@ public class VaseCode : MonoBehaviour
         progressAccuracy += partAccuracy;
         // Example: three dropped pieces at 90, 80, 70 average 80. The first call adds an unset
         // partAccuracy of zero.
-        totalAccuracy = (progressAccuracy / (partsCount)); //funny
+        totalAccuracy = progressAccuracy / partsCount; //funny
 
         TA.accuracyvalue = totalAccuracy.ToString("00");
 
